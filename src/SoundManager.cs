@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays every clip, effects included, through the background source taken from GameManager.
+/// </summary>
+[CreateAssetMenu(fileName = "Sound", menuName = "Sound/SoundManager")]
+public class SoundManager : ScriptableObject
+{
+    public AudioClip[] fxSound = new AudioClip[4];
+    public AudioClip[] bgSound = new AudioClip[10];
+    AudioSource auSourceBG, auSourceFX;
+
+    private void OnEnable()
+    {
+        // Runs when the asset loads. A GameManager must already exist at that point, or this
+        // throws.
+        auSourceBG = GameManager.instance.bgSound;
+        auSourceFX = GameManager.instance.fxSound;
+    }
+
+    public void FxPoint()
+    {
+        ChangeSource(fxSound[0]);
+    }
+
+    public void FxHit()
+    {
+        ChangeSource(fxSound[1]);
+    }
+    public void Win()
+    {
+        ChangeSource(bgSound[3]);
+    }
+    public void StartSound()
+    {
+        ChangeSource(bgSound[0]);
+    }
+    public void Level1()
+    {
+        ChangeSource(bgSound[1]);
+    }
+    public void Level2()
+    {
+        ChangeSource(bgSound[2]);
+    }
+    public void Boss()
+    {
+        ChangeSource(bgSound[4]);
+    }
+    public void Credits()
+    {
+        ChangeSource(bgSound[5]);
+    }
+
+    void ChangeSource(AudioClip aClip)
+    {
+        auSourceBG.clip = aClip;
+        auSourceBG.Play();
+    }
+}
