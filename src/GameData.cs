@@ -19,8 +19,8 @@ public class GameData : MonoBehaviour
     [SerializeField] PlayerData playerData;
 
     /// <summary>
-    /// True selects the boy avatar and false the girl. This value is not written to PlayerData
-    /// here.
+    /// True selects the boy avatar and false the girl. The setters also write it to PlayerData,
+    /// where the loading screen reads it.
     /// </summary>
     public bool playerAvatar = true;
 
@@ -53,16 +53,19 @@ public class GameData : MonoBehaviour
     public void SetBoyAvatar()
     {
         playerAvatar = true;
+        playerData.PlayerAvatar = playerAvatar;
     }
 
     public void SetGirlAvatar()
     {
         playerAvatar = false;
+        playerData.PlayerAvatar = playerAvatar;
     }
 
     public void SetAvatar()
     {
         playerAvatar = !playerAvatar;
+        playerData.PlayerAvatar = playerAvatar;
     }
 
     public void DestroyData()
