@@ -18,13 +18,13 @@ public class BubbleSelect : MonoBehaviour
         // Build indices above 4 use the teenager figure; 4 and below use the child figure.
         if (SceneManager.GetActiveScene().buildIndex > 4)
         {
-            _renderer = teenager.GetComponentInChildren<MeshRenderer>();
+            _renderer = teenager.GetComponentInChildren<MeshRenderer>(true);
             StartCoroutine(StartBubble(teenager));
             
         }
         else
         {
-            _renderer = child.GetComponentInChildren<MeshRenderer>();
+            _renderer = child.GetComponentInChildren<MeshRenderer>(true);
             StartCoroutine(StartBubble(child));
         }
 

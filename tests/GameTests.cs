@@ -345,6 +345,9 @@ public class GameTests
             Find("Bubble").SetActive(true);
             Assert.Equal(new[] { child, !child }, Shown("Child", "Teenager"));
             GameScene.Run(6.1f);
+            Find("Bubble").SetActive(false);
+            Find("Bubble").SetActive(true);
+            Assert.Equal(new[] { child, !child }, Shown("Child", "Teenager"));
         }
         Assert.Contains("Child Animator ending = True", log.ToString());
         Assert.Contains("Teenager Animator ending = True", log.ToString());

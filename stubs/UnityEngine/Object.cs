@@ -121,17 +121,17 @@ namespace UnityEngine
         public string tag => gameObject.tag;
         public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => InChildren<T>(gameObject, includeInactive).FirstOrDefault();
+
+        public T[] GetComponentsInChildren<T>() => InChildren<T>(gameObject, false).ToArray();
 
         /// <summary>
-        /// This object's components, then those of its active children.
+        /// This object's components, then its children's, depth first; those of inactive objects
+        /// only when asked for.
         /// </summary>
-        public T[] GetComponentsInChildren<T>() => InChildren<T>(gameObject).ToArray();
-
-        static IEnumerable<T> InChildren<T>(GameObject o)
+        static IEnumerable<T> InChildren<T>(GameObject o, bool includeInactive)
         {
-            return o.components.OfType<T>().Concat(o.transform.children
-                .Where(t => t.gameObject.activeSelf).SelectMany(t => InChildren<T>(t.gameObject)));
+            return o.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
         }
     }
 
