@@ -222,8 +222,14 @@ public class GameManager : MonoBehaviour
 
     public void LevelDown()
     {
-        // This runs even at 2 roads, so losing a level always cancels a pending boss start.
-        DOTween.Kill("BossCounter");
+        // This runs even at 2 roads, so losing a level always cancels a pending boss start and
+        // lets obstacles and items spawn again. Once the boss is out, its boosts still come.
+        if(!boss.activeSelf && DOTween.Kill("BossCounter") > 0)
+        {
+            bossTime = false;
+            obstacleManager.stopMakeObj = false;
+            itemManager.stopMakeObj = false;
+        }
         pController.AlingBubble();
         gameCamFSM.SendEvent("BACK");
         if(openRoads > 2)

@@ -159,6 +159,7 @@ public class GameTests
         Assert.Equal("Boss", gm.bgSound.clip.name);
         GameScene.Run(4);
         Assert.True(gm.boss.activeSelf && !Find("BossTalk").activeSelf && !gm.boostManager.gameObject.activeSelf);
+        gm.LevelDown();
         GameScene.Run(4);
         Assert.True(gm.boostManager.gameObject.activeSelf && !gm.boostManager.stopMakeObj);
         for (int boost = 1; boost <= 4; boost++)
@@ -180,8 +181,9 @@ public class GameTests
 
         gm = Load();
         gm.EndLevel();
-        GameScene.Run(1);
+        GameScene.Run(6);
         gm.LevelDown();
+        Assert.False(gm.bossTime || gm.obstacleManager.stopMakeObj || gm.itemManager.stopMakeObj);
         GameScene.Run(13);
         Assert.False(gm.bossTime || gm.boss.activeSelf);
     }
