@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays every clip, effects included, through the background source taken from GameManager.
+/// Plays the music through the background source and the effects through the effects source,
+/// both taken from GameManager.
 /// </summary>
 [CreateAssetMenu(fileName = "Sound", menuName = "Sound/SoundManager")]
 public class SoundManager : ScriptableObject
@@ -20,12 +21,14 @@ public class SoundManager : ScriptableObject
 
     public void FxPoint()
     {
-        ChangeSource(fxSound[0]);
+        auSourceFX.clip = fxSound[0];
+        auSourceFX.Play();
     }
 
     public void FxHit()
     {
-        ChangeSource(fxSound[1]);
+        auSourceFX.clip = fxSound[1];
+        auSourceFX.Play();
     }
     public void Win()
     {

@@ -230,15 +230,20 @@ public class GameTests
     }
 
     [Fact]
-    public void SoundPlaysEachClipOnTheBackgroundSourceAndMutes()
+    public void SoundPlaysMusicAndEffectsOnTheirSourcesAndMutes()
     {
         GameManager gm = Load();
         SoundManager sound = gm.soundmanager;
         foreach ((Action play, string clip) in new (Action, string)[] { (sound.StartSound, "Start"), (sound.Level1, "Level1"), (sound.Level2, "Level2"),
-            (sound.Win, "Win"), (sound.Boss, "Boss"), (sound.Credits, "Credits"), (sound.FxPoint, "Point"), (sound.FxHit, "Hit") })
+            (sound.Win, "Win"), (sound.Boss, "Boss"), (sound.Credits, "Credits") })
         {
             play();
             Assert.Equal(clip, gm.bgSound.clip.name);
+        }
+        foreach ((Action play, string clip) in new (Action, string)[] { (sound.FxPoint, "Point"), (sound.FxHit, "Hit") })
+        {
+            play();
+            Assert.Equal(("Credits", clip), (gm.bgSound.clip.name, gm.fxSound.clip.name));
         }
         foreach (Action mute in new Action[] { gm.MuteSound, Find("MuteButton").GetComponent<MuteSoundBtn>().SetMuteSound })
         {
