@@ -8,10 +8,12 @@ public class BillboardText : MonoBehaviour
     private SpriteRenderer _spriteComponent;
     [SerializeField] List<Sprite> _billboardSprites = new List<Sprite>();
     [SerializeField] float _timeToChangeSprite = 7f;
+    float _changeInterval;
 
     IEnumerator Start()
     {
         _spriteComponent = GetComponentInChildren<SpriteRenderer>();
+        _changeInterval = _timeToChangeSprite;
         // This is a realtime wait, so the first sprite appears after 0.3 s even when timeScale is
         // 0.
         yield return new WaitForSecondsRealtime(0.3f);
@@ -23,7 +25,7 @@ public class BillboardText : MonoBehaviour
         if(Time.time > _timeToChangeSprite)
         {
             ChangeBillboard();
-            _timeToChangeSprite += _timeToChangeSprite;
+            _timeToChangeSprite += _changeInterval;
         }else{
             return;
         }

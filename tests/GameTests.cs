@@ -330,7 +330,7 @@ public class GameTests
     }
 
     [Fact]
-    public void BillboardShowsTheSecondSpriteAfterSevenSeconds()
+    public void BillboardChangesItsSpriteEverySevenSeconds()
     {
         Load();
         SpriteRenderer screen = Find("Screen").GetComponent<SpriteRenderer>();
@@ -339,6 +339,8 @@ public class GameTests
         GameScene.Run(6.1f);
         Assert.Equal("Ad1", screen.sprite.name);
         Assert.Same(screen.sprite.texture, screen.material.mainTexture);
+        GameScene.Run(14);
+        Assert.Equal("Ad0", screen.sprite.name);
     }
 
     [Fact]
