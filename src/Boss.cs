@@ -30,15 +30,15 @@ public class Boss : MonoBehaviour
     {
         // This is a static event. The matching unsubscribe in OnDisable stops a disabled boss from
         // still receiving it.
-        EventManager.DeadEvent += OnPLayerDead;
+        EventManager.DeadEvent += OnPlayerDead;
     }
 
     private void OnDisable()
     {
-        EventManager.DeadEvent -= OnPLayerDead;
+        EventManager.DeadEvent -= OnPlayerDead;
     }
 
-    void OnPLayerDead ()
+    void OnPlayerDead ()
     {
         stopMove = true;
     }

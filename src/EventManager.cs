@@ -15,7 +15,7 @@ public class EventManager : MonoBehaviour
     public static event LevelEventHandler LevelDownEvent;
 
     public static event LevelEventHandler StartBossEvent;
-    public static event LevelEventHandler CanceltBoosEvent;
+    public static event LevelEventHandler CancelBoostEvent;
 
     public static event LevelEventHandler JumpEvent;
     public static event LevelEventHandler FallJumpEvent;
@@ -38,7 +38,7 @@ public class EventManager : MonoBehaviour
     public static event LevelEventHandler CancelMagneticEvent;
 
     public static event LevelEventHandler BoostEvent;    
-    public static event LevelEventHandler EndBosstEvent;
+    public static event LevelEventHandler EndBossEvent;
 
     public static event LevelEventHandler PowerUpEvent;
 
@@ -76,15 +76,11 @@ public class EventManager : MonoBehaviour
             StartBossEvent();
         }
     }
-    /// <summary>
-    /// Raises CanceltBoosEvent even though the method name says boost; subscribers must use that
-    /// event name.
-    /// </summary>
     public void CancelBoost()
     {
-        if (CanceltBoosEvent != null)
+        if (CancelBoostEvent != null)
         {
-            CanceltBoosEvent();
+            CancelBoostEvent();
         }
     }
     public void Jump()
@@ -168,14 +164,11 @@ public class EventManager : MonoBehaviour
             BoostEvent();
         }
     }
-    /// <summary>
-    /// Raises EndBosstEvent, which sits beside BoostEvent in the declarations.
-    /// </summary>
     public void EndBoss()
     {
-        if(EndBosstEvent != null)
+        if(EndBossEvent != null)
         {
-            EndBosstEvent();
+            EndBossEvent();
         }
     }    
     public void HitBoss()

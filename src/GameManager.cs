@@ -170,7 +170,7 @@ public class GameManager : MonoBehaviour
             openRoads++;
             gameCamFSM.enabled = true;
             gameCamFSM.SendEvent("NEXT");
-            pController.AlingBubble();
+            pController.AlignBubble();
             pController.OpenRoad();
             obstacleManager.GetComponent<PullingManager>().maxfrequency -= 0.5f;
             itemManager.GetComponent<PullingManager>().maxfrequency -= 0.4f;
@@ -230,7 +230,7 @@ public class GameManager : MonoBehaviour
             obstacleManager.stopMakeObj = false;
             itemManager.stopMakeObj = false;
         }
-        pController.AlingBubble();
+        pController.AlignBubble();
         gameCamFSM.SendEvent("BACK");
         if(openRoads > 2)
         {

@@ -60,7 +60,7 @@ public class PlayerController : MonoBehaviour
         shield = false;
     }
 
-    public void AlingBubble()
+    public void AlignBubble()
     {
         bubble.transform.position = transform.position;
         bubble.SetActive(false);
