@@ -22,7 +22,7 @@ public class AlignObj : MonoBehaviour
             obj.position = hit.point + offset;
             // Factor 1 snaps up straight to the surface normal; a smaller factor would ease toward
             // it.
-            obj.transform.up -= (obj.transform.up - hit.normal) * 1f;
+            obj.up -= (obj.up - hit.normal) * 1f;
             Debug.DrawRay(obj.position, hit.normal * 20f, Color.blue);
             Debug.DrawRay(hit.point, hit.normal * 20f, Color.red);
         }

@@ -172,8 +172,8 @@ public class GameManager : MonoBehaviour
             gameCamFSM.SendEvent("NEXT");
             pController.AlignBubble();
             pController.OpenRoad();
-            obstacleManager.GetComponent<PullingManager>().maxfrequency -= 0.5f;
-            itemManager.GetComponent<PullingManager>().maxfrequency -= 0.4f;
+            obstacleManager.maxfrequency -= 0.5f;
+            itemManager.maxfrequency -= 0.4f;
             _eventHandler.LevelUp();
         }
         
@@ -234,8 +234,8 @@ public class GameManager : MonoBehaviour
         gameCamFSM.SendEvent("BACK");
         if(openRoads > 2)
         {
-            obstacleManager.GetComponent<PullingManager>().maxfrequency += 0.5f;
-            itemManager.GetComponent<PullingManager>().maxfrequency += 0.4f;
+            obstacleManager.maxfrequency += 0.5f;
+            itemManager.maxfrequency += 0.4f;
             _eventHandler.LevelDown();
             openRoads--;
             pController.CloseRoad();
@@ -288,7 +288,7 @@ public class GameManager : MonoBehaviour
         itemManager.gameObject.SetActive(false);
         obstacleManager.gameObject.SetActive(false);
         boostManager.gameObject.SetActive(false);
-        boss.gameObject.SetActive(false);
+        boss.SetActive(false);
     }
 
     public void ControlSpeed()
