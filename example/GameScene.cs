@@ -165,8 +165,7 @@ public static class GameScene
 
     static Transform Info(string name)
     {
-        GameObject info = Inactive(name);
-        return info.AddComponent<RectTransform>();
+        return Inactive(name).transform;
     }
 
     static PullingManager Manager(string name, string prefab, float frequency)

@@ -13,13 +13,13 @@ public class GetLoadInfo : MonoBehaviour
         // authored with.
         if(playerData.PlayerAvatar)
         {
-            foreach (RectTransform bi in boyInfo)
+            foreach (Transform bi in boyInfo)
             {
                 bi.gameObject.SetActive(true);
             }
 
         }else{
-            foreach (RectTransform gi in girlInfo)
+            foreach (Transform gi in girlInfo)
             {
                 gi.gameObject.SetActive(true);
             }

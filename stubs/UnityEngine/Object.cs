@@ -69,7 +69,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => self;
         public bool active { get => activeInHierarchy; set => SetActive(value); }
         internal bool activeInHierarchy => self && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -79,8 +78,8 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         /// <summary>
-        /// The component wakes on the next frame; a Transform added (a RectTransform) replaces the
-        /// object's own, as in Unity.
+        /// The component wakes on the next frame; a Transform added becomes the object's
+        /// transform.
         /// </summary>
         public T AddComponent<T>() where T : Component
         {
@@ -156,10 +155,6 @@ namespace UnityEngine
         }
 
         public Matrix4x4 localToWorldMatrix => new Matrix4x4 { m03 = position.x, m13 = position.y, m23 = position.z };
-    }
-
-    public class RectTransform : Transform
-    {
     }
 
     public class Behaviour : Component
