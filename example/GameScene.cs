@@ -116,7 +116,7 @@ public static class GameScene
         GameObject ground = Make("Ground");
         ground.layer = 8;
         ground.AddComponent<Collider>();
-        Add<AlignObj>(Make("ShadowCaster", y: 5), "obj", Make("Shadow").transform, "mask", (LayerMask)(1 << 8), "offset", new Vector3(0, 0.01f, 0));
+        Add<AlignObj>(Make("ShadowCaster", y: 5), "obj", Make("Shadow").transform, "mask", (LayerMask)(1 << ground.layer), "offset", new Vector3(0, 0.01f, 0));
 
         Add<FootParticle>(Make("FootFx"), "playerRoot", player, "footParticle", Inactive("FootPuff"), "handParticle", Inactive("HandPuff"),
             "jumParticle", Inactive("JumpPuff"), "offset", new Vector3(0, 0, 1), "offsetHand", new Vector3(0, 1, 0), "offsetJump", new Vector3(0, -1, 0));

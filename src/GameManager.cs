@@ -308,7 +308,7 @@ public class GameManager : MonoBehaviour
         // From 3 on, nothing happens.
         if(indexTutorial == 0)
         {
-            GUIManager.instance.TutoScreen(0);
+            GUIManager.instance.TutoScreen(indexTutorial);
         }
         else if (indexTutorial == 1)
         {
