@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, each through the start's scene.
+/// The game run through the start's scene.
 /// </summary>
 public class GameTests
 {
