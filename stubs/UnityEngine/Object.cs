@@ -65,7 +65,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            AddComponent<Transform>();
+            transform = AddComponent<Transform>();
             Engine.objects.Add(this);
         }
 
@@ -78,18 +78,12 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         /// <summary>
-        /// The component wakes on the next frame; a Transform added becomes the object's
-        /// transform.
+        /// The component wakes on the next frame.
         /// </summary>
         public T AddComponent<T>() where T : Component
         {
             T component = Activator.CreateInstance<T>();
             component.gameObject = this;
-            if (component is Transform t)
-            {
-                components.Remove(transform);
-                transform = t;
-            }
             components.Add(component);
             return component;
         }
